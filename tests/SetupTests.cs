@@ -152,6 +152,7 @@ namespace Tests
         [Fact]
         public void SilentSwitchesWorkWithoutAWindowAndTheLaterOfUAndAWins()
         {
+            int openForms = Application.OpenForms.Count;
             Module1.Install();
             Assert.Equal(0, Module1.Main(new[] { "-s", "-u", "-a" }));
             Assert.True(Module1.DetectPreVersion());
@@ -160,7 +161,7 @@ namespace Tests
             Assert.Equal(0, Module1.Main(new[] { "-s", "-u" }));
             Assert.Equal(0, Module1.Main(new[] { "-p", "-s" }));
             Assert.Equal(0, Module1.UninstallUtilities());
-            Assert.Empty(Application.OpenForms);
+            Assert.Equal(openForms, Application.OpenForms.Count);
         }
 
         [Fact]

@@ -253,7 +253,7 @@ namespace AlbeTix
 
             StringBuilder sbProcessExecutablePath = new StringBuilder();
             string sProcessExecutablePath = Application.ExecutablePath;
-            int nProcessExecutablePath = sProcessExecutablePath.LastIndexOf(@"\");
+            int nProcessExecutablePath = sProcessExecutablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             sbProcessExecutablePath.Append(sProcessExecutablePath.Substring(0, nProcessExecutablePath));
             g_sExecutablePath = sbProcessExecutablePath.ToString();
 
@@ -626,7 +626,7 @@ namespace AlbeTix
         {
             StringBuilder strSiSCCPath = new StringBuilder();
             string strProcessExecutablePath = Application.ExecutablePath;
-            int nProcessExecutablePath = strProcessExecutablePath.LastIndexOf(@"\");
+            int nProcessExecutablePath = strProcessExecutablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             strSiSCCPath.Append(strProcessExecutablePath.Substring(0, nProcessExecutablePath));
             strSiSCCPath.Append("\\VelteVik.exe");
 

@@ -22,6 +22,21 @@ namespace AlbeTix
         public const int WM_LBUTTONUP = 0x0202;
         public const int LWA_ALPHA = 0x00000002;
         public const int GWL_EXSTYLE = (-20);
+        public const int ENUM_CURRENT_SETTINGS = Krl_Struct.ENUM_CURRENT_SETTINGS;
+        public const uint CDS_TEST = Krl_Struct.CDS_TEST;
+        public const int DISP_CHANGE_SUCCESSFUL = Krl_Struct.DISP_CHANGE_SUCCESSFUL;
+        public const int DISP_CHANGE_RESTART = Krl_Struct.DISP_CHANGE_RESTART;
+
+        /// <summary>
+        /// Display orientations, the DMDO_* values of a device mode's dmDisplayOrientation.
+        /// </summary>
+        public enum DMDO
+        {
+            DEFAULT = Krl_Struct.DMDO_DEFAULT,
+            D90 = Krl_Struct.DMDO_90,
+            D180 = Krl_Struct.DMDO_180,
+            D270 = Krl_Struct.DMDO_270
+        }
       
         /// <summary>
         /// With LWA_ALPHA, bAlpha runs from 0 (transparent) to 255 (opaque) and crKey is ignored.
