@@ -834,7 +834,7 @@ namespace AlbeTix
             }
             if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07010", g_sExecutablePath, sBitDepth16bits))
             {
-                sBitDepth16bits = "High Color (16 bits)";
+                sBitDepth16bits = "High Color (16 bit)";
             }
             else
             {
@@ -843,7 +843,7 @@ namespace AlbeTix
             }
             if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07011", g_sExecutablePath, sBitDepth32bits))
             {
-                sBitDepth32bits = "True Color (32 bits)";
+                sBitDepth32bits = "True Color (32 bit)";
             }
             else
             {
