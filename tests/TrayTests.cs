@@ -293,6 +293,9 @@ namespace Tests
             });
             program.Start();
             Assert.True(program.Join(10000));
+            NotifyIcon icon = Gui.Get<NotifyIcon>(form, "AlbeTix");
+            Assert.False(icon.Visible);
+            icon.Visible = true;
         }
     }
 }

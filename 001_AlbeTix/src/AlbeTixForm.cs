@@ -619,6 +619,7 @@ namespace AlbeTix
 
         private void ExitMenuItem_Click(object sender, EventArgs e)
         {
+            AlbeTix.Visible = false;
             Application.Exit();
         }
 
