@@ -1,6 +1,6 @@
 /* Stand-in for VelteVikFunc.dll, the adapter's driver library (the device is not here). It reports
- * one adapter with its driver key, or none (chip ID 0) when VELTEVIK_NO_ADAPTER is set; it holds no
- * language files. Fields mirror Krl_Struct._SISESC_GETINFO_OUT_NT as Mono marshals it on Linux. */
+ * one adapter with its driver key, or none (chip ID 0) when VELTEVIK_NO_ADAPTER is set, and looks
+ * labels up in the language files beside the program. Fields mirror Krl_Struct._SISESC_GETINFO_OUT_NT as Mono marshals it on Linux. */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -28,10 +28,35 @@ void VelteVikEscGetInfo(GETINFO_OUT *info, const char *deviceName)
     strcpy(info->szSWKey, "{6F1E2D3C-4B5A-4978-8695-A4B3C2D1E0F9}\\0000");
 }
 
-/* No language file is here, so every lookup fails and the callers keep their English text. */
+/* Reads langFilePath/Language/XXXX.lng, XXXX being VELTEVIK_LANGID (hex, default 0409), else its
+ * primary language (0007.lng for 0407); its lines are "[section]" and "id=text". The text fills
+ * content, the caller's 256-character buffer; no file, section or id answers false. */
 int GetLngString(const char *section, const char *id, const char *langFilePath, char *content)
 {
-    return 0;
+    const char *env = getenv("VELTEVIK_LANGID");
+    unsigned langId = env && *env ? (unsigned)strtoul(env, NULL, 16) : 0x0409;
+    char path[1024], line[512];
+    snprintf(path, sizeof path, "%s/Language/%04X.lng", langFilePath, langId);
+    FILE *file = fopen(path, "r");
+    if (!file) {
+        snprintf(path, sizeof path, "%s/Language/%04X.lng", langFilePath, langId & 0xff);
+        file = fopen(path, "r");
+    }
+    if (!file)
+        return 0;
+    size_t sectionLength = strlen(section), idLength = strlen(id);
+    int inSection = 0, found = 0;
+    while (!found && fgets(line, sizeof line, file)) {
+        line[strcspn(line, "\r\n")] = 0;
+        if (line[0] == '[')
+            inSection = strncmp(line + 1, section, sectionLength) == 0 && line[sectionLength + 1] == ']';
+        else if (inSection && strncmp(line, id, idLength) == 0 && line[idLength] == '=') {
+            snprintf(content, 256, "%s", line + idLength + 1);
+            found = 1;
+        }
+    }
+    fclose(file);
+    return found;
 }
 
 int VelteVikEscMisc(unsigned short subFunc, short op)

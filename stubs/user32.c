@@ -25,24 +25,24 @@ typedef struct {
     int32_t dmReserved1, dmReserved2, dmPanningWidth, dmPanningHeight;
 } DEVMODE;
 
-/* The adapter's modes in landscape, all 32-bit. */
-static const struct { int width, height, frequency; } modes[] = {
-    { 640, 480, 60 }, { 640, 480, 75 }, { 800, 600, 60 }, { 800, 600, 75 },
-    { 1024, 768, 60 }, { 1024, 768, 75 }, { 1280, 1024, 60 },
+/* The adapter's modes in landscape: 32-bit, but 1600x1200 only at 16 bits per pixel. */
+static const struct { int width, height, frequency, depth; } modes[] = {
+    { 640, 480, 60, 32 }, { 640, 480, 75, 32 }, { 800, 600, 60, 32 }, { 800, 600, 75, 32 },
+    { 1024, 768, 60, 32 }, { 1024, 768, 75, 32 }, { 1280, 1024, 60, 32 }, { 1600, 1200, 60, 16 },
 };
 #define MODE_COUNT (int)(sizeof modes / sizeof modes[0])
 
-static struct { int width, height, frequency; uint32_t orientation; } current = { 1024, 768, 60, 0 };
+static struct { int width, height, frequency, depth; uint32_t orientation; } current = { 1024, 768, 60, 32, 0 };
 
 static int portrait(uint32_t orientation)
 {
     return orientation == 1 || orientation == 3;
 }
 
-static void fill(DEVMODE *dm, int width, int height, int frequency, uint32_t orientation)
+static void fill(DEVMODE *dm, int width, int height, int frequency, int depth, uint32_t orientation)
 {
     dm->dmFields = DM_FIELDS;
-    dm->dmBitsPerPel = 32;
+    dm->dmBitsPerPel = depth;
     dm->dmPelsWidth = width;
     dm->dmPelsHeight = height;
     dm->dmDisplayFrequency = frequency;
@@ -54,15 +54,15 @@ static void fill(DEVMODE *dm, int width, int height, int frequency, uint32_t ori
 int EnumDisplaySettings(const char *deviceName, int modeNum, DEVMODE *dm)
 {
     if (modeNum == ENUM_CURRENT_SETTINGS) {
-        fill(dm, current.width, current.height, current.frequency, current.orientation);
+        fill(dm, current.width, current.height, current.frequency, current.depth, current.orientation);
         return 1;
     }
     if (modeNum < 0 || modeNum >= MODE_COUNT)
         return 0;
     if (portrait(current.orientation))
-        fill(dm, modes[modeNum].height, modes[modeNum].width, modes[modeNum].frequency, current.orientation);
+        fill(dm, modes[modeNum].height, modes[modeNum].width, modes[modeNum].frequency, modes[modeNum].depth, current.orientation);
     else
-        fill(dm, modes[modeNum].width, modes[modeNum].height, modes[modeNum].frequency, current.orientation);
+        fill(dm, modes[modeNum].width, modes[modeNum].height, modes[modeNum].frequency, modes[modeNum].depth, current.orientation);
     return 1;
 }
 
@@ -75,7 +75,7 @@ int ChangeDisplaySettingsEx(const char *deviceName, DEVMODE *dm, void *hwnd, uin
     int i;
     for (i = 0; i < MODE_COUNT; i++)
         if (modes[i].width == width && modes[i].height == height && modes[i].frequency == dm->dmDisplayFrequency
-            && dm->dmBitsPerPel == 32)
+            && dm->dmBitsPerPel == modes[i].depth)
             break;
     if (i == MODE_COUNT)
         return DISP_CHANGE_BADMODE;
@@ -84,9 +84,10 @@ int ChangeDisplaySettingsEx(const char *deviceName, DEVMODE *dm, void *hwnd, uin
     current.width = dm->dmPelsWidth;
     current.height = dm->dmPelsHeight;
     current.frequency = dm->dmDisplayFrequency;
+    current.depth = dm->dmBitsPerPel;
     current.orientation = dm->dmDisplayOrientation;
-    printf("user32: display mode %dx%d 32-bit %d Hz, orientation %u\n", current.width, current.height,
-           current.frequency, current.orientation);
+    printf("user32: display mode %dx%d %d-bit %d Hz, orientation %u\n", current.width, current.height,
+           current.depth, current.frequency, current.orientation);
     fflush(stdout);
     return DISP_CHANGE_SUCCESSFUL;
 }

@@ -148,6 +148,50 @@ namespace Tests
         }
 
         [Fact]
+        public void ASizeOfferedOnlyAtAnotherDepthIsRefusedWithAMessage()
+        {
+            Gui.Raise(form, "AlbeTixMenuStrip_Opening", new CancelEventArgs());
+            bool told = false;
+            Timer closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "Information").ToArray())
+                {
+                    told = true;
+                    box.Close();
+                }
+            };
+            closer.Start();
+            Gui.Get<ToolStripMenuItem>(form, "ResolutionMenuItem").DropDownItems["1600*1200 pixels"].PerformClick();
+            closer.Stop();
+            Assert.True(told);
+            Assert.False(form.m_bDesDialogExist);
+            Assert.Equal("1024x768@60/0", Mode());
+        }
+
+        [Fact]
+        public void LabelsComeFromTheLanguageFile()
+        {
+            string folder = Path.Combine(AlbeTixForm.g_sExecutablePath, "Language");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "0409.lng"), "[Common]\n00005=Ja\n00007=Nein\n[Control Center]\n03008=Behalten?\n[DriverMode]\n07012=Bildpunkte\n07013=Hz\n");
+            try
+            {
+                DesDialog dialog = Click("ResolutionMenuItem", "800*600 Bildpunkte");
+                Assert.Equal("60 Hz", Gui.Get<ToolStripMenuItem>(form, "RefreshMenuItem").DropDownItems[0].Text);
+                Assert.Equal("Behalten?", Gui.Get<Label>(dialog, "label_DESCRIPTION").Text);
+                Assert.Equal("Ja", Gui.Get<AlbeTix.VelteVik_LabelControl.VelteVik_LabelControl>(dialog, "VelteVik_Label_Yes").TextString);
+                Assert.Equal("Nein", Gui.Get<AlbeTix.VelteVik_LabelControl.VelteVik_LabelControl>(dialog, "VelteVik_Label_No").TextString);
+                Gui.Raise(dialog, "VelteVik_Label_Yes_Click");
+                Assert.Equal("800x600@60/0", Mode());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void CompositionGoesOffWhileAPlayerRunsAndOnAfter()
         {
             bool composition = false;

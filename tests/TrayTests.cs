@@ -86,7 +86,7 @@ namespace Tests
                     Assert.False(Gui.Get<ToolStripMenuItem>(form, "RotateMenuItem").Enabled);
                     OpenMenu(form);
                     Assert.Empty(Items(form, "RotateMenuItem"));
-                    Assert.Equal(4, Items(form, "ResolutionMenuItem").Length);
+                    Assert.Equal(5, Items(form, "ResolutionMenuItem").Length);
                 }
             }
             finally
@@ -140,7 +140,7 @@ namespace Tests
         {
             AlbeTixForm form = fixture.Form;
             OpenMenu(form);
-            Assert.Equal(new[] { "640*480 pixels", "800*600 pixels", "1024*768 pixels", "1280*1024 pixels" }, Texts(form, "ResolutionMenuItem"));
+            Assert.Equal(new[] { "640*480 pixels", "800*600 pixels", "1024*768 pixels", "1280*1024 pixels", "1600*1200 pixels" }, Texts(form, "ResolutionMenuItem"));
             Assert.Equal("1024*768 pixels", Checked(form, "ResolutionMenuItem"));
             Assert.Equal(new[] { "60 Hertz", "75 Hertz" }, Texts(form, "RefreshMenuItem"));
             Assert.Equal("60 Hertz", Checked(form, "RefreshMenuItem"));
@@ -176,7 +176,7 @@ namespace Tests
             try
             {
                 OpenMenu(form);
-                Assert.Equal(new[] { "800*600 pixels", "1024*768 pixels", "1280*1024 pixels" }, Texts(form, "ResolutionMenuItem"));
+                Assert.Equal(new[] { "800*600 pixels", "1024*768 pixels", "1280*1024 pixels", "1600*1200 pixels" }, Texts(form, "ResolutionMenuItem"));
                 TrayFixture.SetMode(640, 480, 75);
                 OpenMenu(form);
                 Assert.Equal("640*480 pixels", Checked(form, "ResolutionMenuItem"));
@@ -184,7 +184,7 @@ namespace Tests
                 TrayFixture.DriverValue("VelteVik.2D.RemoveModes", 1);
                 TrayFixture.SetMode(1024, 768, 60);
                 OpenMenu(form);
-                Assert.Equal(new[] { "640*480 pixels", "800*600 pixels", "1024*768 pixels", "1280*1024 pixels" }, Texts(form, "ResolutionMenuItem"));
+                Assert.Equal(new[] { "640*480 pixels", "800*600 pixels", "1024*768 pixels", "1280*1024 pixels", "1600*1200 pixels" }, Texts(form, "ResolutionMenuItem"));
             }
             finally
             {

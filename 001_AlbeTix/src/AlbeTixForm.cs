@@ -824,7 +824,7 @@ namespace AlbeTix
             string sBitDepth256 = new string(new char[256]);
             string sBitDepth16bits = new string(new char[256]);
             string sBitDepth32bits = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07009", g_sExecutablePath, sBitDepth256))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07009", g_sExecutablePath, ref sBitDepth256))
             {
                 sBitDepth256 = "256 Colors";
             }
@@ -833,7 +833,7 @@ namespace AlbeTix
                 int nEndIndex = sBitDepth256.IndexOf("\0");
                 sBitDepth256 = sBitDepth256.Substring(0, nEndIndex);
             }
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07010", g_sExecutablePath, sBitDepth16bits))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07010", g_sExecutablePath, ref sBitDepth16bits))
             {
                 sBitDepth16bits = "High Color (16 bit)";
             }
@@ -842,7 +842,7 @@ namespace AlbeTix
                 int nEndIndex = sBitDepth16bits.IndexOf("\0");
                 sBitDepth16bits = sBitDepth16bits.Substring(0, nEndIndex);
             }
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07011", g_sExecutablePath, sBitDepth32bits))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07011", g_sExecutablePath, ref sBitDepth32bits))
             {
                 sBitDepth32bits = "True Color (32 bit)";
             }
@@ -868,7 +868,7 @@ namespace AlbeTix
 
             i = j + 1;
             string sHertz = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07013", g_sExecutablePath, sHertz))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07013", g_sExecutablePath, ref sHertz))
             {
                 sHertz = "Hertz";
             }
@@ -893,7 +893,7 @@ namespace AlbeTix
             sb.Append(Input_dm.dmPelsWidth + " * " + Input_dm.dmPelsHeight);
 
             string sResolution = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07012", g_sExecutablePath, sResolution))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07012", g_sExecutablePath, ref sResolution))
             {
                 sb.Append(" pixels");
             }
@@ -908,7 +908,7 @@ namespace AlbeTix
             if (Input_dm.dmBitsPerPel == 8)
             {
                 string sColor = new string(new char[256]);
-                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07009", g_sExecutablePath, sColor))
+                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07009", g_sExecutablePath, ref sColor))
                 {
                     sb.Append("256 Colors");
                 }
@@ -923,7 +923,7 @@ namespace AlbeTix
             else if (Input_dm.dmBitsPerPel == 16)
             {
                 string sColor = new string(new char[256]);
-                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07010", g_sExecutablePath, sColor))
+                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07010", g_sExecutablePath, ref sColor))
                 {
                     sb.Append("High Color (16 bit)");
                 }
@@ -938,7 +938,7 @@ namespace AlbeTix
             else if (Input_dm.dmBitsPerPel == 32)
             {
                 string sColor = new string(new char[256]);
-                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07011", g_sExecutablePath, sColor))
+                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07011", g_sExecutablePath, ref sColor))
                 {
                     sb.Append("True Color (32 bit)");
                 }
@@ -953,7 +953,7 @@ namespace AlbeTix
 
             sb.Append(Input_dm.dmDisplayFrequency);
             string sHz = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07013", g_sExecutablePath, sHz))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07013", g_sExecutablePath, ref sHz))
             {
                 sb.Append(" Hertz");
             }
@@ -1045,7 +1045,7 @@ namespace AlbeTix
                 sbtmp.Append(List_resolution.Height);
 
                 string szPixels = new string(new char[256]);
-                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07012", g_sExecutablePath, szPixels))
+                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07012", g_sExecutablePath, ref szPixels))
                 {
                     sbtmp.Append(" pixels");
                 }
@@ -1085,7 +1085,7 @@ namespace AlbeTix
                 sbtmp.Append(List_RefreshRate.ToString());
 
                 string szHertz = new string(new char[256]);
-                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07013", g_sExecutablePath, szHertz))
+                if (!VelteVikKrl_Func.Krl_Func.GetLngString("DriverMode", "07013", g_sExecutablePath, ref szHertz))
                 {
                     sbtmp.Append(" Hertz");
                 }
@@ -1133,7 +1133,7 @@ namespace AlbeTix
             {
                 StringBuilder sbtmp = new StringBuilder();
                 string szUnit = new string(new char[256]);
-                if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02007", g_sExecutablePath, szUnit))
+                if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02007", g_sExecutablePath, ref szUnit))
                 {
                     sbtmp.Append(List_Rotate.ToString() + " degree");
                 }
@@ -1317,11 +1317,12 @@ namespace AlbeTix
             }
 
             //Some value can't match list.
-            if (!(m_bIsRefreshRateSupport = ModeList.Exists(ModeMatch)))
+            if (!(m_bIsRefreshRateSupport = ModeList.Exists(ModeMatch)) && ModeList.Exists(ModeNearestMatch))
             {
                 // No listed mode has this size, depth and rate, so the first listed mode with the
                 // same size and depth is applied instead. m_bIsRefreshRateSupport stays false, and
-                // EndDialogFunc uses it to show the info dialog.
+                // EndDialogFunc uses it to show the info dialog. When the size is listed only at
+                // another depth, dm is left as asked and the driver's answer below decides.
                 dm = ModeList[ModeList.FindIndex(ModeNearestMatch)];
             }
 
@@ -1519,7 +1520,7 @@ namespace AlbeTix
 
             //Control Center
             string sCC = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02001", g_sExecutablePath, sCC))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02001", g_sExecutablePath, ref sCC))
             {
                 SiSCCMenuItem.Text = "Control Center";
             }
@@ -1535,7 +1536,7 @@ namespace AlbeTix
 
             //Resolution MenuItem
             string sResItem = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02002", g_sExecutablePath, sResItem))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02002", g_sExecutablePath, ref sResItem))
             {
                 ResolutionMenuItem.Text = "Resolution";
             }
@@ -1554,7 +1555,7 @@ namespace AlbeTix
 
             //Refresh Rate MenuItem
             string sRefreshItem = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02003", g_sExecutablePath, sRefreshItem))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02003", g_sExecutablePath, ref sRefreshItem))
             {
                 RefreshMenuItem.Text = "Refresh Rate";
             }
@@ -1573,7 +1574,7 @@ namespace AlbeTix
 
             //Rotate Item
             string sRotateItem = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02004", g_sExecutablePath, sRotateItem))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02004", g_sExecutablePath, ref sRotateItem))
             {
                 RotateMenuItem.Text = "Rotate";
             }
@@ -1592,7 +1593,7 @@ namespace AlbeTix
 
             //About Item
             string sAboutItem = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02005", g_sExecutablePath, sAboutItem))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02005", g_sExecutablePath, ref sAboutItem))
             {
                 AboutMenuItem.Text = "About";
             }
@@ -1611,7 +1612,7 @@ namespace AlbeTix
 
             //Exit Item
             string sExitItem = new string(new char[256]);
-            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02006", g_sExecutablePath, sExitItem))
+            if (!VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02006", g_sExecutablePath, ref sExitItem))
             {
                 ExitMenuItem.Text = "Exit";
             }

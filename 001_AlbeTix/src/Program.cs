@@ -163,14 +163,18 @@ namespace AlbeTix
             {
                 // Vertical: a line at mid-width from a quarter to three quarters of the height;
                 // for example, height 20 gives y 5 to 15.
-                e.Graphics.DrawLine(new Pen(Color.BlueViolet), (e.Item.Width / 2), (e.Item.Height / 4), (e.Item.Width / 2), (e.Item.Height / 2 + e.Item.Height / 4));
+                using (Pen pen = new Pen(Color.BlueViolet))
+                    e.Graphics.DrawLine(pen, (e.Item.Width / 2), (e.Item.Height / 4), (e.Item.Width / 2), (e.Item.Height / 2 + e.Item.Height / 4));
             }
             else
             {
                 // Two 1-pixel lines, dark then light, inset 10 pixels at each end. For example,
                 // height 7 puts them at y 3 and 4.
-                e.Graphics.DrawLine(new Pen(Color.FromArgb(0, 0, 0)), 10, e.Item.Height / 2, e.Item.Width - 10, e.Item.Height / 2);
-                e.Graphics.DrawLine(new Pen(Color.FromArgb(180, 180, 180)), 10, e.Item.Height / 2 + 1, e.Item.Width - 10, e.Item.Height / 2 + 1);
+                using (Pen dark = new Pen(Color.FromArgb(0, 0, 0)), light = new Pen(Color.FromArgb(180, 180, 180)))
+                {
+                    e.Graphics.DrawLine(dark, 10, e.Item.Height / 2, e.Item.Width - 10, e.Item.Height / 2);
+                    e.Graphics.DrawLine(light, 10, e.Item.Height / 2 + 1, e.Item.Width - 10, e.Item.Height / 2 + 1);
+                }
             }
         }
 
@@ -192,6 +196,7 @@ namespace AlbeTix
                 // runs the gradient left to right.
                 LinearGradientBrush myBrush = new LinearGradientBrush(rectangleSelect, Color.FromArgb(128, 0, 91, 127), Color.FromArgb(128, 255, 255, 255), 1);
                 e.Graphics.FillRectangle(myBrush, rectangleSelect);
+                myBrush.Dispose();
             }
         }
 
@@ -234,6 +239,7 @@ namespace AlbeTix
                 {
                     e.Graphics.FillRectangle(brush, ItemRectangle);
                 }
+                brush.Dispose();
             }
         }
     }

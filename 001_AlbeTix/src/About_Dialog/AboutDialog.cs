@@ -16,7 +16,7 @@ namespace AlbeTix.About_Dialog
             InitializeComponent();
             
                 string strLineStr = new String ('\0', 256);
-            if( VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix","02008",AlbeTixForm.g_sExecutablePath,strLineStr)==false)
+            if( VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix","02008",AlbeTixForm.g_sExecutablePath,ref strLineStr)==false)
             { 
                 label_Utility.Text = "VelteVik VGA Utilities";
             }
@@ -25,7 +25,7 @@ namespace AlbeTix.About_Dialog
                  label_Utility.Text = "VelteVik VGA Utilities";}
 
                  string strLineStr1 = new String ('\0', 256);
-                 if (VelteVikKrl_Func.Krl_Func.GetLngString("Common", "00001", AlbeTixForm.g_sExecutablePath, strLineStr1) == false)
+                 if (VelteVikKrl_Func.Krl_Func.GetLngString("Common", "00001", AlbeTixForm.g_sExecutablePath, ref strLineStr1) == false)
                  {
                      VelteVik_Label_OK.SetTextString("OK");
                    
@@ -44,7 +44,7 @@ namespace AlbeTix.About_Dialog
            
 
              string strLineStr2 = new String ('\0', 256);
-                if (VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02005", AlbeTixForm.g_sExecutablePath, strLineStr2) == false)
+                if (VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02005", AlbeTixForm.g_sExecutablePath, ref strLineStr2) == false)
                 {
                     label_Title.Text = "About...";
                 }
@@ -72,7 +72,7 @@ namespace AlbeTix.About_Dialog
             String m_VerStr = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VelteVik VGA Utilities\", "VelteVik.Utility.PackageVersion", "No Information");
             StringBuilder A1 = new StringBuilder();
             string strLineStr3 = new String ('\0', 256);
-                if (VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02009", AlbeTixForm.g_sExecutablePath, strLineStr3) == false)
+                if (VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02009", AlbeTixForm.g_sExecutablePath, ref strLineStr3) == false)
                 {
                     strLineStr3 = "Version";
                 }
@@ -111,13 +111,17 @@ namespace AlbeTix.About_Dialog
         {
             // Focus enlarges the OK text to 18 px and Leave restores the designer's 14 px; the
             // label resizes itself on its next paint.
+            Font oldFont = VelteVik_Label_OK.Font;
             VelteVik_Label_OK.Font = new Font("Arial", 18, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+            if (VelteVik_Label_OK.Font != oldFont) oldFont.Dispose();
 
         }
 
         private void VelteVik_Label_OK_Leave(object sender, EventArgs e)
         {
+            Font oldFont = VelteVik_Label_OK.Font;
             VelteVik_Label_OK.Font = new Font("Arial", 14, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+            if (VelteVik_Label_OK.Font != oldFont) oldFont.Dispose();
         }
 
         private void VelteVik_Label_OK_KeyDown(object sender, KeyEventArgs e)
@@ -204,6 +208,8 @@ namespace AlbeTix.About_Dialog
                 ptrToPic = AlbeTix.Properties.Resources.AboutDialog_close_offmouse;
                 e.Graphics.DrawImage(ptrToPic, btn_Close.ClientRectangle);
             }
+            // Each read of a resource property makes a new Bitmap.
+            ptrToPic.Dispose();
         }
 
         private void btn_Close_KeyDown(object sender, KeyEventArgs e)
@@ -216,9 +222,16 @@ namespace AlbeTix.About_Dialog
 
         private void linkLabel_SiSHTTP_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            // Starts Internet Explorer by name rather than the default browser; Process.Start
-            // throws if IExplore.exe can't be found.
-            System.Diagnostics.Process.Start("IExplore.exe", "www.contoso.example");
+            // Starts Internet Explorer by name; where IExplore.exe can't be found, the address
+            // opens in the default browser.
+            try
+            {
+                System.Diagnostics.Process.Start("IExplore.exe", "www.contoso.example");
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                System.Diagnostics.Process.Start("http://www.contoso.example");
+            }
         }
     }
 }

@@ -54,7 +54,7 @@ namespace AlbeTix.Des_Dialog
             // the lookup fails, the English text below is used.
             string strString = new string('\0', 256);
             if (Krl_Func.GetLngString("Control Center", "03008", 
-						AlbeTixForm.g_sExecutablePath, strString))
+						AlbeTixForm.g_sExecutablePath, ref strString))
             {
                 int iString = strString.IndexOf((char)0);
                 strString = strString.Substring(0, iString);
@@ -67,7 +67,7 @@ namespace AlbeTix.Des_Dialog
 			
             string strString0 = new string('\0', 256);
             if (Krl_Func.GetLngString("Control Center", "03009", 
-						AlbeTixForm.g_sExecutablePath, strString0))
+						AlbeTixForm.g_sExecutablePath, ref strString0))
             {
                 int iString = strString0.IndexOf((char)0);
                 strString0 = strString0.Substring(0, iString);
@@ -80,7 +80,7 @@ namespace AlbeTix.Des_Dialog
             
             string strString1 = new string('\0', 256);
             if (Krl_Func.GetLngString("Common", "00005", 
-						AlbeTixForm.g_sExecutablePath, strString1))
+						AlbeTixForm.g_sExecutablePath, ref strString1))
             {
                 int iString = strString1.IndexOf((char)0);
                 strString1 = strString1.Substring(0, iString);
@@ -93,7 +93,7 @@ namespace AlbeTix.Des_Dialog
 			
             string strString2 = new string('\0', 256);
             if (Krl_Func.GetLngString("Common", "00007", 
-						AlbeTixForm.g_sExecutablePath, strString2))
+						AlbeTixForm.g_sExecutablePath, ref strString2))
             {
                 int iString = strString2.IndexOf((char)0);
                 strString2 = strString2.Substring(0, iString);
@@ -321,12 +321,16 @@ namespace AlbeTix.Des_Dialog
 		/// </summary>
 		private void VelteVik_Label_Yes_Enter(object sender, EventArgs e)
 		{
+			Font oldFont = VelteVik_Label_Yes.Font;
 			VelteVik_Label_Yes.Font = new Font("Arial" ,18 , FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			if (VelteVik_Label_Yes.Font != oldFont) oldFont.Dispose();
 		}
 
 		private void VelteVik_Label_Yes_Leave(object sender, EventArgs e)
 		{
+			Font oldFont = VelteVik_Label_Yes.Font;
 			VelteVik_Label_Yes.Font = new Font("Arial" ,14 , FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			if (VelteVik_Label_Yes.Font != oldFont) oldFont.Dispose();
 		}
 
 		/// <summary>
@@ -369,12 +373,16 @@ namespace AlbeTix.Des_Dialog
 		
 		private void VelteVik_Label_No_Enter(object sender, EventArgs e)
 		{
+			Font oldFont = VelteVik_Label_No.Font;
 			VelteVik_Label_No.Font = new Font("Arial" ,18 , FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			if (VelteVik_Label_No.Font != oldFont) oldFont.Dispose();
 		}
 
 		private void VelteVik_Label_No_Leave(object sender, EventArgs e)
 		{
+			Font oldFont = VelteVik_Label_No.Font;
 			VelteVik_Label_No.Font = new Font("Arial" ,14 , FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+			if (VelteVik_Label_No.Font != oldFont) oldFont.Dispose();
 		}
 
 		/// <summary>
@@ -504,11 +512,13 @@ namespace AlbeTix.Des_Dialog
             {
                 Bitmap bmp = Resources.Dialog_close_onmouse;       
                 e.Graphics.DrawImage(bmp, this.btn_Close.ClientRectangle);
+                bmp.Dispose();
             }
             else
             {
                 Bitmap bmp = Resources.Dialog_close_offmouse;       
                 e.Graphics.DrawImage(bmp, this.btn_Close.ClientRectangle);
+                bmp.Dispose();
             }
 		}
 	}

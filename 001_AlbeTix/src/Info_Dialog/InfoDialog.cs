@@ -90,6 +90,8 @@ namespace AlbeTix.Info_Dialog
                 ptrToPic = AlbeTix.Properties.Resources.InfoDialog_close_offmouse;
                 e.Graphics.DrawImage(ptrToPic, btn_Close.ClientRectangle);
             }
+            // Each read of a resource property makes a new Bitmap.
+            ptrToPic.Dispose();
         }
 
         private void btn_Close_MouseEnter(object sender, EventArgs e)
@@ -132,13 +134,17 @@ namespace AlbeTix.Info_Dialog
         {
             // The OK label grows from 14 to 18 px while focused; because the control sizes itself
             // to its text, its bounds grow too.
+            Font oldFont = VelteVik_Label_OK.Font;
             VelteVik_Label_OK.Font = new Font("Arial", 18, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+            if (VelteVik_Label_OK.Font != oldFont) oldFont.Dispose();
 
         }
 
         private void VelteVik_Label_OK_Leave(object sender, EventArgs e)
         {
+            Font oldFont = VelteVik_Label_OK.Font;
             VelteVik_Label_OK.Font = new Font("Arial", 14, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0)));
+            if (VelteVik_Label_OK.Font != oldFont) oldFont.Dispose();
         }
 
         private void VelteVik_Label_OK_KeyDown(object sender, KeyEventArgs e)

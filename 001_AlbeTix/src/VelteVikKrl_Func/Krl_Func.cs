@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 using AlbeTix.VelteVikKrl_Struct;
 
 namespace AlbeTix.VelteVikKrl_Func
@@ -25,20 +26,21 @@ namespace AlbeTix.VelteVikKrl_Func
                 string sDeviceName);
         
         /// <summary>
-        /// CharSet.Auto marshals these string arguments as UTF-16 on Windows NT-family systems.
+        /// CharSet.Auto marshals these string arguments as UTF-16 on Windows NT-family systems. The
+        /// text is written into sReturnContent, which is copied back to the caller.
         /// </summary>
         [DllImport("VelteVikFunc.dll", EntryPoint = "GetLngString", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
         public static extern bool GetLngString32(
                 string sSectionName,
                 string sStringId,
                 string sLangFilePath, 
-                string sReturnContent);
+                StringBuilder sReturnContent);
         [DllImport("SysWOW64\\VelteVikFun32.dll", EntryPoint = "GetLngString", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
         public static extern bool GetLngString64(
                 string sSectionName,
                 string sStringId,
                 string sLangFilePath,
-                string sReturnContent);
+                StringBuilder sReturnContent);
         
         /// <summary>
         /// puiCount goes by reference so the native side can read and update it. uiID is passed as
@@ -91,7 +93,7 @@ namespace AlbeTix.VelteVikKrl_Func
             uint[] uiFrequency,
             uint[] uiRotate);
 
-        [DllImport("gdi32.dll", EntryPoint = "CreateDC", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("gdi32.dll", EntryPoint = "CreateDC", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr CreateDC(
             string sDriver,
             string sDevice,
@@ -101,29 +103,29 @@ namespace AlbeTix.VelteVikKrl_Func
         /// <summary>
         /// lpRamp must carry three arrays of 256 entries each; see Krl_Struct.RAMP.
         /// </summary>
-        [DllImport("gdi32.dll", EntryPoint = "SetDeviceGammaRamp", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("gdi32.dll", EntryPoint = "SetDeviceGammaRamp", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public static extern bool SetDeviceGammaRamp(
             IntPtr hDC,
             ref Krl_Struct.RAMP lpRamp);
 
-        [DllImport("gdi32.dll", EntryPoint = "GetDC", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("user32.dll", EntryPoint = "GetDC", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr GetDC(IntPtr hWnd);
         
         /// <summary>
         /// A ref bool marshals as a 4-byte Win32 BOOL, the default for bool in P/Invoke.
         /// </summary>
-        [DllImport("kernel32.dll", EntryPoint = "IsWow64Process", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("kernel32.dll", EntryPoint = "IsWow64Process", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public static extern bool IsWow64Process(
             IntPtr hProcess, 
             ref bool bWow64Process);
 
-        [DllImport("dwmapi.dll", EntryPoint = "DwmIsCompositionEnabled", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("dwmapi.dll", EntryPoint = "DwmIsCompositionEnabled", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr DwmIsCompositionEnabled(ref bool bDwmEnabled);
 
-        [DllImport("dwmapi.dll", EntryPoint = "DwmEnableComposition", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("dwmapi.dll", EntryPoint = "DwmEnableComposition", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr DwmEnableComposition(bool bEnable);
 
-        [DllImport("user32.dll", EntryPoint = "SystemParametersInfo", CharSet = CharSet.Auto, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("user32.dll", EntryPoint = "SystemParametersInfo", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public static extern bool SystemParametersInfo(
             uint uiAction,
             uint uiParam,
@@ -153,30 +155,35 @@ namespace AlbeTix.VelteVikKrl_Func
         }
 
         /// <summary>
-        /// Passes through the native bool from whichever library the flag selects.
+        /// Passes through the native bool from whichever library the flag selects. The text comes
+        /// back in sReturnContent, padded with NULs to the length of the buffer passed in.
         /// </summary>
         public static bool GetLngString(
             string sSectionName,
             string sStringId,
             string sLangFilePath,
-            string sReturnContent)
+            ref string sReturnContent)
         {
+            StringBuilder sbReturnContent = new StringBuilder(sReturnContent.Length);
+            bool bFound;
             if(AlbeTixForm.g_bIsWow64Process)
             {
-                return GetLngString64(
+                bFound = GetLngString64(
                     sSectionName,
                     sStringId,
                     sLangFilePath,
-                    sReturnContent);
+                    sbReturnContent);
             }
             else
             {
-                return GetLngString32(
+                bFound = GetLngString32(
                     sSectionName,
                     sStringId,
                     sLangFilePath,
-                    sReturnContent);
+                    sbReturnContent);
             }
+            sReturnContent = sbReturnContent.ToString().PadRight(sReturnContent.Length, '\0');
+            return bFound;
         }
 
         /// <summary>

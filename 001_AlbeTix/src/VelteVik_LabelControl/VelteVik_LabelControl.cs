@@ -88,12 +88,14 @@ namespace AlbeTix.VelteVik_LabelControl
             if ((m_StringOffsetX != 0.0f) && (m_StringOffsetY != 0.0f))
                 e.Graphics.DrawString(newStr, fnt, brush, strPosition);
 
+            brush.Dispose();
             brush = new SolidBrush(m_ForeColor);
             // With the dialogs' offsets of -1.5 the text lands at (-1, -1), one pixel up and left
             // of its shadow.
             strPosition = new PointF(m_StringOffsetX + 0.5f, m_StringOffsetY + 0.5f);
 
             e.Graphics.DrawString(newStr, fnt, brush, strPosition);
+            brush.Dispose();
 
         }
 
