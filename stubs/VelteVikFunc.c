@@ -28,9 +28,9 @@ void VelteVikEscGetInfo(GETINFO_OUT *info, const char *deviceName)
     strcpy(info->szSWKey, "{6F1E2D3C-4B5A-4978-8695-A4B3C2D1E0F9}\\0000");
 }
 
-/* Reads langFilePath/Language/XXXX.lng, XXXX being VELTEVIK_LANGID (hex, default 0409), else its
- * primary language (0007.lng for 0407); its lines are "[section]" and "id=text". The text fills
- * content, the caller's 256-character buffer; no file, section or id answers false. */
+/* Reads langFilePath/Language/XXXX.lng, XXXX being VELTEVIK_LANGID (hex, default 0409); its lines
+ * are "[section]" and "id=text". The text fills content, the caller's 256-character buffer; no
+ * file, section or id answers false. */
 int GetLngString(const char *section, const char *id, const char *langFilePath, char *content)
 {
     const char *env = getenv("VELTEVIK_LANGID");
@@ -38,10 +38,6 @@ int GetLngString(const char *section, const char *id, const char *langFilePath, 
     char path[1024], line[512];
     snprintf(path, sizeof path, "%s/Language/%04X.lng", langFilePath, langId);
     FILE *file = fopen(path, "r");
-    if (!file) {
-        snprintf(path, sizeof path, "%s/Language/%04X.lng", langFilePath, langId & 0xff);
-        file = fopen(path, "r");
-    }
     if (!file)
         return 0;
     size_t sectionLength = strlen(section), idLength = strlen(id);
