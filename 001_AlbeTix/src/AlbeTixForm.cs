@@ -30,7 +30,7 @@ namespace AlbeTix
         private System.Windows.Forms.ToolStripMenuItem ExitMenuItem;
         private System.Windows.Forms.ToolStripMenuItem SiSCCMenuItem;
 
-        private nint WindowHandle;
+        private IntPtr WindowHandle;
         public static VelteVikKrl_Struct.Krl_Struct._SISESC_GETINFO_OUT_NT m_EscGetInfoData;
         public static string m_sRegFullSWKey;
         [MarshalAs(UnmanagedType.LPWStr)]
@@ -270,7 +270,7 @@ namespace AlbeTix
             Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DisplaySettingsChanged);
 
             //If this process is running as a 32bit process on x64 processor
-            nint _ProcessHandle = Process.GetCurrentProcess().Handle;
+            IntPtr _ProcessHandle = Process.GetCurrentProcess().Handle;
             Krl_Func.IsWow64Process(_ProcessHandle, ref g_bIsWow64Process);
 
             //Get Driver Info
@@ -313,9 +313,9 @@ namespace AlbeTix
             m_aboutDlg.Dispose();
 			
             //Spi-ex9 clear
-            Krl_Func.SystemParametersInfo(0x1025, 0, IntPtr.Zero, 0);
-            Krl_Func.SystemParametersInfo(0x1017, 0, IntPtr.Zero, 0);
-            Krl_Func.SystemParametersInfo(0x1019, 0, IntPtr.Zero, 0);
+            Krl_Func.SystemParametersInfo(Krl_Struct.SPI_SETDROPSHADOW, 0, IntPtr.Zero, 0);
+            Krl_Func.SystemParametersInfo(Krl_Struct.SPI_SETTOOLTIPANIMATION, 0, IntPtr.Zero, 0);
+            Krl_Func.SystemParametersInfo(Krl_Struct.SPI_SETTOOLTIPFADE, 0, IntPtr.Zero, 0);
 
             //6255 process start for wow64
             StringBuilder strPath = new StringBuilder();
@@ -339,18 +339,16 @@ namespace AlbeTix
             // it. When there is no '}', LastIndexOf gives -1, so nothing from the key is copied.
             sbReg.Append(m_EscGetInfoData.szSWKey, 0, szGet.LastIndexOf(@"}") + 1);
             sbReg.Append(@"\0000");
-            int iRotate = 0;
             // A missing value reads as 1, so rotation stays enabled. A missing key makes GetValue
             // return null, which converts to 0 and disables rotation.
-            if ((iRotate = Convert.ToInt32(Microsoft.Win32.Registry.GetValue(sbReg.ToString(), "Customer.RotateEnable", 1))) == 0)
+            if (Convert.ToInt32(Microsoft.Win32.Registry.GetValue(sbReg.ToString(), "Customer.RotateEnable", 1)) == 0)
             {
                 RotateMenuItem.Enabled = false;
             }
 
-            m_bIsSpecialKeyExist = false;
             // Records whether the user already had this DWM value set. If so, the timer never
             // writes it.
-            m_bIsSpecialKeyExist = Convert.ToBoolean(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM".ToString(), "SuppressDisableCompositionUI", 0));
+            m_bIsSpecialKeyExist = Convert.ToBoolean(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM", "SuppressDisableCompositionUI", 0));
 
             VelteVikKrl_Struct.Krl_Struct.VELTEVIK_DEVMODE Currentdm = new VelteVikKrl_Struct.Krl_Struct.VELTEVIK_DEVMODE();
             Currentdm.dmDeviceName = new string(new char[32]);
@@ -366,10 +364,9 @@ namespace AlbeTix
                 m_bIsLargerThan1024by768 = true;
             }
 
-            int iPulling = 0;
             m_bENGWAIT = false;
             // Polling runs only when the value is exactly 1. A missing value or key gives 0.
-            if ((iPulling = Convert.ToInt32(Microsoft.Win32.Registry.GetValue(sbReg.ToString(), "Utility.PullingFunc", 0))) == 1)
+            if (Convert.ToInt32(Microsoft.Win32.Registry.GetValue(sbReg.ToString(), "Utility.PullingFunc", 0)) == 1)
             {
                 m_TimerPulling.Start();
             }
@@ -412,8 +409,7 @@ namespace AlbeTix
                 SWRegPath.Append(m_EscGetInfoData.szSWKey, 0, tmp.LastIndexOf(@"}") + 1);
                 SWRegPath.Append(@"\0000");
 
-                int nAeroSetting = 0;
-                nAeroSetting = Convert.ToInt32(Microsoft.Win32.Registry.GetValue(SWRegPath.ToString(), "VelteVik.VIDEO.AeroSetting", 0));
+                int nAeroSetting = Convert.ToInt32(Microsoft.Win32.Registry.GetValue(SWRegPath.ToString(), "VelteVik.VIDEO.AeroSetting", 0));
 
                 switch (nAeroSetting)
                 {
@@ -433,7 +429,7 @@ namespace AlbeTix
                                 // written only when the user had not set it.
                                 if (!m_bIsSpecialKeyExist)
                                 {
-                                    Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM".ToString(), "SuppressDisableCompositionUI", 1);
+                                    Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM", "SuppressDisableCompositionUI", 1);
                                 }
                                 VelteVikKrl_Func.Krl_Func.DwmIsCompositionEnabled(ref bIsDwmOpen);
 
@@ -441,8 +437,7 @@ namespace AlbeTix
                                 // is made only while it is still on.
                                 if (bIsDwmOpen)
                                 {
-                                    bool res = false;
-                                    VelteVikKrl_Func.Krl_Func.DwmEnableComposition(res);
+                                    VelteVikKrl_Func.Krl_Func.DwmEnableComposition(false);
 
                                 }
                             }
@@ -456,12 +451,11 @@ namespace AlbeTix
                                     {
                                         // Composition is restored only if this class turned it off
                                         // and it was on at the last sample.
-                                        bool bDwmRes = true;
                                         if (!m_bIsSpecialKeyExist)
                                         {
-                                            Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM".ToString(), "SuppressDisableCompositionUI", 0);
+                                            Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM", "SuppressDisableCompositionUI", 0);
                                         }
-                                        VelteVikKrl_Func.Krl_Func.DwmEnableComposition(bDwmRes);
+                                        VelteVikKrl_Func.Krl_Func.DwmEnableComposition(true);
 
                                         g_bIsVideoEnabled = false;
                                     }
@@ -474,14 +468,13 @@ namespace AlbeTix
                                     bool bIsDwmOpen = true;
                                     if (!m_bIsSpecialKeyExist)
                                     {
-                                        Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM".ToString(), "SuppressDisableCompositionUI", 1);
+                                        Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM", "SuppressDisableCompositionUI", 1);
                                     }
                                     VelteVikKrl_Func.Krl_Func.DwmIsCompositionEnabled(ref bIsDwmOpen);
 
                                     if (bIsDwmOpen)
                                     {
-                                        bool res = false;
-                                        VelteVikKrl_Func.Krl_Func.DwmEnableComposition(res);
+                                        VelteVikKrl_Func.Krl_Func.DwmEnableComposition(false);
 
                                     }
 
@@ -495,14 +488,13 @@ namespace AlbeTix
                             bool bIsDwmOpen = true;
                             if (!m_bIsSpecialKeyExist)
                             {
-                                Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM".ToString(), "SuppressDisableCompositionUI", 1);
+                                Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM", "SuppressDisableCompositionUI", 1);
                             }
                             VelteVikKrl_Func.Krl_Func.DwmIsCompositionEnabled(ref bIsDwmOpen);
 
                             if (bIsDwmOpen)
                             {
-                                bool res = false;
-                                VelteVikKrl_Func.Krl_Func.DwmEnableComposition(res);
+                                VelteVikKrl_Func.Krl_Func.DwmEnableComposition(false);
                             }
                         }
                         break;
@@ -512,13 +504,12 @@ namespace AlbeTix
                         {
                             // Any other AeroSetting value ends a pending video state by restoring
                             // composition.
-                            bool res = true;
                             if (!m_bIsSpecialKeyExist)
                             {
-                                Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM".ToString(), "SuppressDisableCompositionUI", 0);
+                                Microsoft.Win32.Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\DWM", "SuppressDisableCompositionUI", 0);
 
                             }
-                            VelteVikKrl_Func.Krl_Func.DwmEnableComposition(res);
+                            VelteVikKrl_Func.Krl_Func.DwmEnableComposition(true);
 
                             g_bIsVideoEnabled = false;
                         }
@@ -585,7 +576,7 @@ namespace AlbeTix
             if (m_bENGWAIT)
             {
                 m_bENGWAIT = false;
-                VelteVikKrl_Func.Krl_Func.VelteVikEscMisc(2, 1); //A2=1 for must refresh
+                VelteVikKrl_Func.Krl_Func.VelteVikEscMisc(Krl_Struct.VELTEVIK_ENGWAITCONTROL, Krl_Struct.VELTEVIK_ENGWAIT_RESET); //must refresh
             }
 
 
@@ -1177,7 +1168,7 @@ namespace AlbeTix
                 // Text has the form "width*height label". Width ends at '*' and height ends at the
                 // first space. For "1280*1024 pixels" the indexes are 4 and 9, giving 1280 and
                 // 1024. This requires that the width and height carry no spaces.
-                string ResolutionValue = ResolutionItem.Text.ToString();
+                string ResolutionValue = ResolutionItem.Text;
                 int Width_Endindex = ResolutionValue.IndexOf("*");
                 int Height_Endindex = ResolutionValue.IndexOf(" ");
                 Display_Dm.dmPelsWidth = Convert.ToInt32(ResolutionValue.Substring(0, Width_Endindex)); //Width
@@ -1212,7 +1203,7 @@ namespace AlbeTix
                 m_PrevDm = Display_Dm;
 
                 // Parse Name, not Text, so a localized Hertz label cannot break the conversion.
-                Display_Dm.dmDisplayFrequency = Convert.ToInt32(RefreshRateItem.Name.ToString()); //Refresh rate
+                Display_Dm.dmDisplayFrequency = Convert.ToInt32(RefreshRateItem.Name); //Refresh rate
                 Display_Dm.dmFields = 0x7C0080; //Width, height, bpp, display flags, frequency, orientation
 
                 VelteVikChangeDeviceSetting(Display_Dm);
@@ -1242,7 +1233,7 @@ namespace AlbeTix
                 // orientation index. Width and height are swapped only when moving between
                 // landscape (0/180) and portrait (90/270). m_bIsChangeWH records that the swap
                 // happened.
-                switch (Convert.ToInt32(RotateItem.Name.ToString()))
+                switch (Convert.ToInt32(RotateItem.Name))
                 {
                     case 0:  //Never change to align monitor offset
                         if (m_uiDegree == (int)WinAPI.DMDO.D90 || m_uiDegree == (int)WinAPI.DMDO.D270)
@@ -1328,9 +1319,9 @@ namespace AlbeTix
 
             //VelteVik EM module
             int iRet = WinAPI.ChangeDisplaySettingsEx(IntPtr.Zero, ref dm, IntPtr.Zero, WinAPI.CDS_TEST, IntPtr.Zero);
-            // Check the mode without applying it. Only -1 stops here; other non-success results
-            // still go on to the real change below.
-            if (iRet == -1)
+            // Check the mode without applying it. Only DISP_CHANGE_FAILED stops here; other
+            // non-success results still go on to the real change below.
+            if (iRet == Krl_Struct.DISP_CHANGE_FAILED)
             {
                 MessageBox.Show("Description: Unable To Process Your Request. " + "Sorry For This Inconvenience.", "Information",
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1339,7 +1330,7 @@ namespace AlbeTix
 
             // The real change. Only a successful result opens the confirmation dialog, and only
             // that dialog can lead to a revert.
-            iRet = WinAPI.ChangeDisplaySettingsEx(IntPtr.Zero, ref dm, IntPtr.Zero, 1, IntPtr.Zero);
+            iRet = WinAPI.ChangeDisplaySettingsEx(IntPtr.Zero, ref dm, IntPtr.Zero, Krl_Struct.CDS_UPDATEREGISTRY, IntPtr.Zero);
             if (iRet == WinAPI.DISP_CHANGE_SUCCESSFUL)
             {
                 //Initialize dialog delegate function
@@ -1387,7 +1378,7 @@ namespace AlbeTix
                 // The results of the test and the apply are ignored, so a failed revert leaves the
                 // new mode in place without a message.
                 WinAPI.ChangeDisplaySettingsEx(IntPtr.Zero, ref m_PrevDm, IntPtr.Zero, WinAPI.CDS_TEST, IntPtr.Zero);
-                WinAPI.ChangeDisplaySettingsEx(IntPtr.Zero, ref m_PrevDm, IntPtr.Zero, 1, IntPtr.Zero);
+                WinAPI.ChangeDisplaySettingsEx(IntPtr.Zero, ref m_PrevDm, IntPtr.Zero, Krl_Struct.CDS_UPDATEREGISTRY, IntPtr.Zero);
             }
             else
             {

@@ -180,9 +180,8 @@ namespace AlbeTix
 
         public void DrawVelteVikItemHightlight(ToolStripItemRenderEventArgs e)
         {
-            Rectangle rectangleSelect = new Rectangle();
             // Inset 1 pixel on every side; a 150×22 clip gives (1, 1, 148, 20).
-            rectangleSelect = new Rectangle(1, 1, (int)e.Graphics.VisibleClipBounds.Width - 2, (int)e.Graphics.VisibleClipBounds.Height - 2);
+            Rectangle rectangleSelect = new Rectangle(1, 1, (int)e.Graphics.VisibleClipBounds.Width - 2, (int)e.Graphics.VisibleClipBounds.Height - 2);
 
             if (e.ToolStrip.BackgroundImage != null)
             {
@@ -202,8 +201,7 @@ namespace AlbeTix
 
         public void DrawVelteVikItemDisableHightlight(ToolStripItemRenderEventArgs e)
         {
-            Rectangle rectangleSelect = new Rectangle();
-            rectangleSelect = new Rectangle(1, 1, (int)e.Graphics.VisibleClipBounds.Width - 2, (int)e.Graphics.VisibleClipBounds.Height - 2);
+            Rectangle rectangleSelect = new Rectangle(1, 1, (int)e.Graphics.VisibleClipBounds.Width - 2, (int)e.Graphics.VisibleClipBounds.Height - 2);
 
             if (e.ToolStrip.BackgroundImage != null)
             {
@@ -230,9 +228,7 @@ namespace AlbeTix
             if (e.ToolStrip.IsDropDown)
             {
                 Image image = e.ToolStrip.BackgroundImage;
-                Rectangle ItemRectangle;
-                ItemRectangle = new Rectangle();
-                ItemRectangle = new Rectangle(0, 0, (int)e.Graphics.VisibleClipBounds.Width, (int)e.Graphics.VisibleClipBounds.Height);
+                Rectangle ItemRectangle = new Rectangle(0, 0, (int)e.Graphics.VisibleClipBounds.Width, (int)e.Graphics.VisibleClipBounds.Height);
                 SolidBrush brush = new SolidBrush(Color.FromArgb(51, 51, 51));
 
                 if (image == null)

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 namespace AlbeTix.About_Dialog
@@ -54,11 +53,9 @@ namespace AlbeTix.About_Dialog
                     if (pos2 >= 0)
                         strLineStr2 = strLineStr2.Substring(0, pos2);
 
-                    StringBuilder A = new StringBuilder();
                     // The localized title gets a trailing "..."; e.g. a lookup result of "About"
                     // shows as "About...".
-                    A.Append(strLineStr2 + "...");
-                    label_Title.Text = A.ToString();
+                    label_Title.Text = strLineStr2 + "...";
                 }
 
                 // btn_Close exists only after InitializeComponent, so the regions must be built
@@ -70,7 +67,6 @@ namespace AlbeTix.About_Dialog
             // GetValue returns "No Information" when the value is absent, but null when the key
             // itself is missing, which leaves the label reading "Version " with a trailing space.
             String m_VerStr = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VelteVik VGA Utilities\", "VelteVik.Utility.PackageVersion", "No Information");
-            StringBuilder A1 = new StringBuilder();
             string strLineStr3 = new String ('\0', 256);
                 if (VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02009", AlbeTixForm.g_sExecutablePath, ref strLineStr3) == false)
                 {
@@ -80,8 +76,7 @@ namespace AlbeTix.About_Dialog
                 {
                     strLineStr3 = "Version";
                 }
-                A1.Append(strLineStr3 + " " + m_VerStr);
-                label_Version.Text = A1.ToString();
+                label_Version.Text = strLineStr3 + " " + m_VerStr;
 
                 m_VerStr = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VelteVik VGA Utilities\", "VelteVik.Utility.FolderVersion", "No Information");
                 // This replaces the text set from the lookup above, so label_Utility always ends

@@ -66,7 +66,7 @@ namespace AlbeTix.VelteVikKrl_Struct
         public const Int32 DM_PELSHEIGHT = 0x100000;
         public const Int32 DM_BITSPERPEL = 0x40000;
         public const Int32 DM_DISPLAYFREQUENCY = 0x400000;
-        public const Int32 DM_DISPLAYGLAGS = 0x200000;
+        public const Int32 DM_DISPLAYFLAGS = 0x200000;
         public const Int32 DM_POSITION = 0x20;
         public const Int32 DM_DISPLAYORIENTATION = 0x80;
 
