@@ -66,7 +66,7 @@ namespace AlbeTix.About_Dialog
 
             // GetValue returns "No Information" when the value is absent, but null when the key
             // itself is missing, which leaves the label reading "Version " with a trailing space.
-            String m_VerStr = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VelteVik VGA Utilities\", "VelteVik.Utility.PackageVersion", "No Information");
+            String strVersion = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VelteVik VGA Utilities\", "VelteVik.Utility.PackageVersion", "No Information");
             string strLineStr3 = new String ('\0', 256);
                 if (VelteVikKrl_Func.Krl_Func.GetLngString("AlbeTix", "02009", AlbeTixForm.g_sExecutablePath, ref strLineStr3) == false)
                 {
@@ -76,12 +76,12 @@ namespace AlbeTix.About_Dialog
                 {
                     strLineStr3 = "Version";
                 }
-                label_Version.Text = strLineStr3 + " " + m_VerStr;
+                label_Version.Text = strLineStr3 + " " + strVersion;
 
-                m_VerStr = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VelteVik VGA Utilities\", "VelteVik.Utility.FolderVersion", "No Information");
+                strVersion = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VelteVik VGA Utilities\", "VelteVik.Utility.FolderVersion", "No Information");
                 // This replaces the text set from the lookup above, so label_Utility always ends
                 // up showing this registry value or its fallback.
-                label_Utility.Text = m_VerStr;
+                label_Utility.Text = strVersion;
 
         }
 

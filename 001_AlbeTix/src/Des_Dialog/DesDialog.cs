@@ -52,52 +52,52 @@ namespace AlbeTix.Des_Dialog
 
             // The lookup result is read only up to the first NUL in this 256-character buffer. If
             // the lookup fails, the English text below is used.
-            string strString = new string('\0', 256);
+            string strDescription = new string('\0', 256);
             if (Krl_Func.GetLngString("Control Center", "03008", 
-						AlbeTixForm.g_sExecutablePath, ref strString))
+						AlbeTixForm.g_sExecutablePath, ref strDescription))
             {
-                int iString = strString.IndexOf((char)0);
-                strString = strString.Substring(0, iString);
-                this.label_DESCRIPTION.Text = strString;
+                int iString = strDescription.IndexOf((char)0);
+                strDescription = strDescription.Substring(0, iString);
+                this.label_DESCRIPTION.Text = strDescription;
             }
             else
             {
 				this.label_DESCRIPTION.Text = "Do you want to keep this change?";
             }
 			
-            string strString0 = new string('\0', 256);
+            string strSeconds = new string('\0', 256);
             if (Krl_Func.GetLngString("Control Center", "03009", 
-						AlbeTixForm.g_sExecutablePath, ref strString0))
+						AlbeTixForm.g_sExecutablePath, ref strSeconds))
             {
-                int iString = strString0.IndexOf((char)0);
-                strString0 = strString0.Substring(0, iString);
-                this.label_SECONDS.Text = strString0;
+                int iString = strSeconds.IndexOf((char)0);
+                strSeconds = strSeconds.Substring(0, iString);
+                this.label_SECONDS.Text = strSeconds;
             }
             else
             {
 				this.label_SECONDS.Text = "Seconds";
             }
             
-            string strString1 = new string('\0', 256);
+            string strYes = new string('\0', 256);
             if (Krl_Func.GetLngString("Common", "00005", 
-						AlbeTixForm.g_sExecutablePath, ref strString1))
+						AlbeTixForm.g_sExecutablePath, ref strYes))
             {
-                int iString = strString1.IndexOf((char)0);
-                strString1 = strString1.Substring(0, iString);
-                this.VelteVik_Label_Yes.SetTextString(strString1);
+                int iString = strYes.IndexOf((char)0);
+                strYes = strYes.Substring(0, iString);
+                this.VelteVik_Label_Yes.SetTextString(strYes);
             }
             else
             {
 				this.VelteVik_Label_Yes.SetTextString("Yes");
             }
 			
-            string strString2 = new string('\0', 256);
+            string strNo = new string('\0', 256);
             if (Krl_Func.GetLngString("Common", "00007", 
-						AlbeTixForm.g_sExecutablePath, ref strString2))
+						AlbeTixForm.g_sExecutablePath, ref strNo))
             {
-                int iString = strString2.IndexOf((char)0);
-                strString2 = strString2.Substring(0, iString);
-                this.VelteVik_Label_No.SetTextString(strString2);
+                int iString = strNo.IndexOf((char)0);
+                strNo = strNo.Substring(0, iString);
+                this.VelteVik_Label_No.SetTextString(strNo);
             }
             else
             {
