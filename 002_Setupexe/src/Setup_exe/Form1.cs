@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Diagnostics;
-using System.Runtime.InteropServices;
 
 namespace Setup_exe
 {
@@ -27,7 +26,7 @@ namespace Setup_exe
         private System.ComponentModel.IContainer components;
         private System.ComponentModel.BackgroundWorker backgroundWorker1;
 
-        public Form1( int nFunc, [MarshalAs(UnmanagedType.U1)] bool bDriver)
+        public Form1( int nFunc, bool bDriver)
         {
             String strText;
             
@@ -113,7 +112,7 @@ namespace Setup_exe
 
         }
 
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
             {
